@@ -14,7 +14,7 @@ namespace Oblevel.Messaging.Abstractions.Contracts
         public string ToJson()
         {
             // Serializes the runtime object with the shared options.
-            return System.Text.Json.JsonSerializer.Serialize(this, Services.ContractResolveService.SerializerOptions);
+            return System.Text.Json.JsonSerializer.Serialize(this, GetType(), Services.ContractResolveService.SerializerOptions);
         }
     }
 }

@@ -9,9 +9,9 @@ namespace Oblevel.Messaging.Abstractions.Services;
 /// </summary>
 public abstract class BaseReceivedMessageHandler
 {
-    private readonly IContractResolveService _contractResolveService;
+    private readonly Interfaces.IContractResolveService _contractResolveService;
 
-    protected BaseReceivedMessageHandler(IContractResolveService contractResolveService)
+    protected BaseReceivedMessageHandler(Interfaces.IContractResolveService contractResolveService)
     {
         _contractResolveService = contractResolveService;
     }

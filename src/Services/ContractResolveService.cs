@@ -5,7 +5,7 @@ using System.Text.Json.Serialization;
 
 namespace Oblevel.Messaging.Abstractions.Services;
 
-public class ContractResolveService : IContractResolveService
+public class ContractResolveService : Interfaces.IContractResolveService
 {
     /// <summary>
     /// Shared by ToJson and deserialization so enums are written and read as names, keeping both

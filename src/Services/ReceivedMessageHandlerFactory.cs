@@ -43,9 +43,8 @@ public class ReceivedMessageHandlerFactory : IReceivedMessageHandlerFactory
 
     public static void Initialize(IEnumerable<Assembly> assemblies)
     {
-        // Each assembly is checked for duplicates separately, so the same queue name in two
-        // assemblies is not rejected.
-        _handlerClasses = assemblies.SelectMany(GetHandlerClasses).ToList();
+        // Checked again across all assemblies, so the same queue name in two assemblies is rejected too.
+        _handlerClasses = GetTypesWithQueueHandlerAttribute(assemblies.SelectMany(GetHandlerClasses).ToList());
     }
 
     /// <summary>
