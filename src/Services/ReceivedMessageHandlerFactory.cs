@@ -43,7 +43,8 @@ public class ReceivedMessageHandlerFactory : IReceivedMessageHandlerFactory
 
     public static void Initialize(IEnumerable<Assembly> assemblies)
     {
-        // Checked again across all assemblies, so the same queue name in two assemblies is rejected too.
+        // Checked again across all assemblies, so the same queue name in two assemblies is
+        // rejected too.
         _handlerClasses = GetTypesWithQueueHandlerAttribute(assemblies.SelectMany(GetHandlerClasses).ToList());
     }
 
