@@ -43,8 +43,8 @@ public class ReceivedMessageHandlerFactory : IReceivedMessageHandlerFactory
 
     public static void Initialize(IEnumerable<Assembly> assemblies)
     {
-        // Checked again across all assemblies, so the same queue name in two assemblies is
-        // rejected too.
+        // Duplicates are checked once across all assemblies, so the same queue name in two
+        // assemblies is rejected too.
         _handlerClasses = GetTypesWithQueueHandlerAttribute(assemblies.SelectMany(GetHandlerClasses).ToList());
     }
 
@@ -65,7 +65,7 @@ public class ReceivedMessageHandlerFactory : IReceivedMessageHandlerFactory
                            && type is { IsClass: true, IsAbstract: false })
             .ToList();
 
-        return GetTypesWithQueueHandlerAttribute(implementingTypes);
+        return implementingTypes;
     }
 
     /// <summary>
