@@ -18,7 +18,7 @@ public class ContractResolveServiceTests
 
         Assert.Equal("OrderPayload", schema.Name);
         Assert.Equal(typeof(OrderPayload).FullName, schema.Fullname);
-        Assert.Equal(MessageType.Event, schema.Type);
+        Assert.Equal(MessageType.Command, schema.Type);
         Assert.Equal(1, schema.Version);
     }
 

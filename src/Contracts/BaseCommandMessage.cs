@@ -11,6 +11,10 @@ namespace Oblevel.Messaging.Abstractions.Contracts
         }
         public string CommandName { get; set; }
 
+        private static readonly SchemaMessage _commandSchema = SchemaMessage.Create<TPayload>(MessageType.Command);
+
+        public override ISchemaMessage Schema { get => _commandSchema; }
+
         public string ToJson()
         {
             // Serializes the runtime object with the shared options.

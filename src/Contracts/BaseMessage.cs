@@ -13,7 +13,7 @@ public class BaseMessage<TPayload> : IBaseMessage<TPayload>
 
     static BaseMessage()
     {
-        // Always an Event with version 1; this base never produces Command schemas.
+        // An Event with version 1; BaseCommandMessage overrides Schema with a Command one.
         _schema = SchemaMessage.Create<TPayload>(MessageType.Event);
     }
 
@@ -26,7 +26,7 @@ public class BaseMessage<TPayload> : IBaseMessage<TPayload>
 
     public DateTimeOffset DateOccurred { get; init; } = DateTimeOffset.UtcNow;
 
-    public ISchemaMessage Schema { get => _schema; }
+    public virtual ISchemaMessage Schema { get => _schema; }
 
     /// <summary>
     /// Protected setter keeps Payload fixed for callers after construction.
