@@ -79,15 +79,15 @@ public class ReceivedMessageHandlerFactory : IReceivedMessageHandlerFactory
 
         // Two handlers claiming one queue name would make lookup order decide the winner, so
         // initialization fails instead.
-        var pliError = typesWithAttribute
+        var duplicateQueueNames = typesWithAttribute
             .GroupBy(type => type.GetCustomAttribute<QueueHandlerAttribute>()!.Name)
             .Where(group => group.Count() > 1)
             .Select(group => group.Key)
             .ToList();
 
-        if (pliError.Any())
+        if (duplicateQueueNames.Any())
         {
-            throw new InvalidOperationException("Duplicate queue names found: " + string.Join(", ", pliError));
+            throw new InvalidOperationException("Duplicate queue names found: " + string.Join(", ", duplicateQueueNames));
         }
         return typesWithAttribute;
     }
