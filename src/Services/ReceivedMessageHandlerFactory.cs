@@ -60,12 +60,10 @@ public class ReceivedMessageHandlerFactory : IReceivedMessageHandlerFactory
     {
         // GetTypes throws ReflectionTypeLoadException if any type in the assembly cannot be
         // loaded.
-        var implementingTypes = assembly.GetTypes()
+        return assembly.GetTypes()
             .Where(type => typeof(IReceivedMessageHandler).IsAssignableFrom(type)
                            && type is { IsClass: true, IsAbstract: false })
             .ToList();
-
-        return implementingTypes;
     }
 
     /// <summary>
@@ -99,8 +97,7 @@ public class ReceivedMessageHandlerFactory : IReceivedMessageHandlerFactory
     private static Type? GetHandlerClass(string queueName)
     {
         // Use the cached handler classes for improved performance
-        var handlerClass = _handlerClasses
+        return _handlerClasses
             .FirstOrDefault(p => p.GetCustomAttribute<QueueHandlerAttribute>()?.Name == queueName);
-        return handlerClass;
     }
 }
